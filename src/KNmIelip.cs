@@ -156,21 +156,21 @@ namespace KNmIelipBD
         public object AS_DataRequest(string ProviderName, object Data)
         {
             
-            object[] temp;
-            // Anything that is not DBNull must already be an object[]. Any other type makes the
-            // cast fail, and the general handler reports that failure.
-            if (!(Data is DBNull)) 
-            {
-                temp = (object[])Data;
-            }
-            else
-            {
-                temp = new Object[1];
-                temp[0] = "";
-            }
-
+            object[] temp = null;
             try
             {
+                // Anything that is not DBNull must already be an object[]. Any other type makes the
+                // cast fail, and the general handler reports that failure.
+                if (!(Data is DBNull)) 
+                {
+                    temp = (object[])Data;
+                }
+                else
+                {
+                    temp = new Object[1];
+                    temp[0] = "";
+                }
+
                 return this.com.AS_DataRequest(ProviderName, temp);
 
             }
