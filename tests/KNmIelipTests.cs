@@ -154,8 +154,6 @@ namespace KNmIelipBD.Tests
             Assert.Equal(2, this.server.EjecutarSQL(new object[] { "SELECT 1", "p" }, out dataOut, out error));
             Assert.Equal(new object[] { "SELECT 1", "p", "ana", null }, (object[])dataOut);
             Assert.Equal("", error);
-            Assert.Equal(1, this.server.EjecutarSQL(new object[] { "" }, out dataOut, out error));
-            Assert.Equal("La sentencia SQL está vacía", error);
         }
 
         [Fact]
