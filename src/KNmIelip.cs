@@ -81,13 +81,8 @@ namespace KNmIelipBD
             }
             catch (TimeoutException ex)
             {
-                this.InicializaServer();
-                result = this.com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                if (result == null)
-                {
-                    return DBNull.Value;
-                }
-                return result;
+                // A timeout is not retried: the server may already have applied the delta.
+                throw new COMException(ex.GetType().FullName + this.Message);
 
             }
             catch (Exception ex)
@@ -318,7 +313,7 @@ namespace KNmIelipBD
 
         /// <summary>
         /// This rebuilds the channel, then repeats the last login with the saved payload. A login
-        /// result of 1 counts as failure and throws the server's error text. It depends on
+        /// result of 1 counts as failure and throws its error text. It depends on
         /// Set_Appserver and ProgramLogin having run at least once.
         /// </summary>
         private void InicializaServer()
@@ -333,12 +328,16 @@ namespace KNmIelipBD
         }
 
         /// <summary>
-        /// This replaces the channel without closing the previous one.
+        /// This replaces the channel, aborting the previous one so that its connection is released.
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
             this.g_valueA = valueA;
             this.g_valueB = valueB;
+            if (com != null)
+            {
+                ((IClientChannel)(this.com)).Abort();
+            }
             com = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerContract>(valueA, valueB).Channel;
         }
 
@@ -363,19 +362,18 @@ namespace KNmIelipBD
             }
             catch (CommunicationException e)
             {
-                // Connection failures and timeouts are returned as a normal result of 0 with the
-                // message, not thrown. InicializaServer therefore treats them as a successful
-                // login.
+                // Connection failures and timeouts are returned as a failed login, 1 with the
+                // message, not thrown. InicializaServer therefore throws the message.
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
 
             }
             catch (TimeoutException e)
             {
                 p_data_out = 0;
                 p_txtError = e.Message;
-                return 0;
+                return 1;
 
             }
             catch (Exception ex)
@@ -582,8 +580,8 @@ namespace KNmIelipBD
         }
 
         /// <summary>
-        /// The connection-loss and timeout handlers each recast the input and repeat the call once,
-        /// after InicializaServer has run.
+        /// The connection-loss handler recasts the input and repeats the call once, after
+        /// InicializaServer has run.
         /// </summary>
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
@@ -592,9 +590,6 @@ namespace KNmIelipBD
 
             object[] temp2, tempOut2;
             int result2;
-
-            object[] temp3, tempOut3;
-            int result3;
             try
             {                
                 temp = (object[])pDataIN;                
@@ -620,12 +615,8 @@ namespace KNmIelipBD
             }
             catch (TimeoutException e)
             {
-                this.InicializaServer();
-
-                temp3 = (object[])pDataIN;
-                result3 = this.com.EjecutarSQL(temp3, out tempOut3, out pStError);
-                pDataOUT = tempOut3;
-                return result3;
+                // A timeout is not retried: the server may already have run the statement.
+                throw new COMException(e.GetType().FullName + "  " + this.Message);
 
             }
             catch (Exception ex)

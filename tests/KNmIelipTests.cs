@@ -182,12 +182,24 @@ namespace KNmIelipBD.Tests
             object parameters = "C01";
             object ownerData = "";
             Assert.Equal("dsp|SELECT|C01|ana|", this.server.AS_GetRecords("dsp", -1, out recsOut, 0, "SELECT", ref parameters, ref ownerData));
+        }
 
+        [Fact]
+        public void AfterATimeoutWritesAreReportedAndNotSentAgain()
+        {
+            // Under Mono, the first call on the old channel after a restart times out.
+            this.Login();
+            this.RestartServer();
+            int errorCount;
+            object ownerData = "";
+            Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => this.server.AS_ApplyUpdates("dsp", "delta", -1, out errorCount, ref ownerData)).Message);
+
+            this.server.Set_Appserver("localhost", this.port.ToString());
+            this.Login();
             this.RestartServer();
             object dataOut;
             string error;
-            Assert.Equal(1, this.server.EjecutarSQL(new object[] { "SELECT 1" }, out dataOut, out error));
-            Assert.Equal(new object[] { "SELECT 1", "ana", null }, (object[])dataOut);
+            Assert.EndsWith(Inactivity, Assert.Throws<COMException>(() => this.server.EjecutarSQL(new object[] { "UPDATE" }, out dataOut, out error)).Message);
         }
 
         [Fact]
