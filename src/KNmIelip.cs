@@ -65,7 +65,7 @@ namespace KNmIelipBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 // The channel is rebuilt and the user logged in again before the one retry. A
                 // second failure is not caught here and reaches the COM caller as the raw
@@ -126,7 +126,7 @@ namespace KNmIelipBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tempParm, ref OwnerData);
@@ -135,7 +135,7 @@ namespace KNmIelipBD
 
             }
             
-            catch (TimeoutException ex)
+            catch (TimeoutException)
             {
                 this.InicializaServer();
                 result = this.com.AS_GetRecords(ProviderName, Count, out RecsOut, Options, CommandText, ref tempParm, ref OwnerData);
@@ -174,7 +174,7 @@ namespace KNmIelipBD
                 throw new COMException(ex.Message);
 
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 return this.com.AS_DataRequest(ProviderName, temp);
@@ -206,7 +206,7 @@ namespace KNmIelipBD
                 throw new COMException(ex.Message);
 
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 return this.com.AS_GetProviderNames();
@@ -235,7 +235,7 @@ namespace KNmIelipBD
                 throw new COMException(ex.Message);
 
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 return this.com.AS_GetParams(ProviderName, ref OwnerData);
@@ -264,7 +264,7 @@ namespace KNmIelipBD
                 throw new COMException(ex.Message);
 
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 this.InicializaServer();
                 return this.com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
@@ -601,7 +601,7 @@ namespace KNmIelipBD
             {
                 throw new COMException(ex.Message);
             }
-            catch (CommunicationException e)
+            catch (CommunicationException)
             {
                 // A failed re-login here throws a COMException out of the handler, and the SQL is
                 // never retried.
