@@ -1,12 +1,8 @@
-using System;
-
-
 namespace KNmIelipBD
 {
     using System;
     using System.Runtime.InteropServices;
     using Midas;
-    using KactusDiscovery;
     using System.ServiceModel;
 
     /// <summary>
@@ -523,8 +519,7 @@ namespace KNmIelipBD
             try
             {
                 object[] temp = (object[])pDataIN;
-                int result=com.GenerarRMT(temp);
-                return result;
+                return com.GenerarRMT(temp);
 
             }
             catch (FaultException ex)
@@ -588,8 +583,6 @@ namespace KNmIelipBD
             object[] temp, tempOut;
             int result;
 
-            object[] temp2, tempOut2;
-            int result2;
             try
             {                
                 temp = (object[])pDataIN;                
@@ -607,10 +600,10 @@ namespace KNmIelipBD
                 // never retried.
                 this.InicializaServer();
                 
-                temp2 = (object[])pDataIN;                
-                result2 = com.EjecutarSQL(temp2, out tempOut2, out pStError);
-                pDataOUT = tempOut2;
-                return result2;
+                temp = (object[])pDataIN;                
+                result = com.EjecutarSQL(temp, out tempOut, out pStError);
+                pDataOUT = tempOut;
+                return result;
 
             }
             catch (TimeoutException e)
