@@ -33,8 +33,8 @@ namespace KNmIelipBD
         /// These keep the endpoint values from the last Set_Appserver call, so a reconnect targets
         /// the same server.
         /// </summary>
-        String g_valueA;
-        String g_valueB;
+        String g_host;
+        String g_port;
 
         public KNmIelip()
         {
@@ -314,7 +314,7 @@ namespace KNmIelipBD
         /// </summary>
         private void InicializaServer()
         {
-            this.Set_Appserver(this.g_valueA, this.g_valueB);
+            this.Set_Appserver(this.g_host, this.g_port);
             // ProgramLogin writes straight into the saved output fields, so after a reconnect they
             // hold the newest login reply.
             if (this.ProgramLogin(this.g_data_in, out this.g_data_out, out this.g_Txterror)== 1)
@@ -328,8 +328,8 @@ namespace KNmIelipBD
         /// </summary>
         public void Set_Appserver(string valueA, string valueB)
         {
-            this.g_valueA = valueA;
-            this.g_valueB = valueB;
+            this.g_host = valueA;
+            this.g_port = valueB;
             if (com != null)
             {
                 ((IClientChannel)(this.com)).Abort();
